@@ -437,9 +437,8 @@ namespace Marshrut
         }
 
         /// <summary>
-        /// The header here is twelve bytes: eight skipped bytes, then a four-digit length.
-        /// Remove(0, 8) throws if fewer than eight bytes arrive, and that throw happens outside the
-        /// try.
+        /// The header here is twelve bytes: eight skipped bytes, then a four-digit length. A shorter
+        /// header, as when the server has closed the connection, is a read error.
         /// </summary>
         internal static bool GetDataFromServer(ref String Text, ref string ErrorText)
         {
@@ -461,12 +460,11 @@ namespace Marshrut
             }
            
             PodStroka += Unic.GetString(Bytes, 0, recvbytes);
-            PodStroka = PodStroka.Remove(0, 8);
             Int32 Count;
 
             try
             {
-                Count = Convert.ToInt32(PodStroka);
+                Count = Convert.ToInt32(PodStroka.Remove(0, 8));
             }
             catch
             {

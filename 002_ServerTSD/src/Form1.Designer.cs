@@ -18,6 +18,8 @@ namespace ServerTSD
         private System.Windows.Forms.Button button4;
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.ToolStripMenuItem установкаКлиентаToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem активныеСоединенияToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem обрывыСоединенийToolStripMenuItem;
         private System.Windows.Forms.LinkLabel linkLabel1;
 
         /// <summary>
@@ -51,6 +53,8 @@ namespace ServerTSD
             this.сервисToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.SettungToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.установкаКлиентаToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.активныеСоединенияToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.обрывыСоединенийToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.справкаToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.оПрограммеToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.button4 = new System.Windows.Forms.Button();
@@ -128,7 +132,9 @@ namespace ServerTSD
             // 
             this.сервисToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.SettungToolStripMenuItem,
-            this.установкаКлиентаToolStripMenuItem});
+            this.установкаКлиентаToolStripMenuItem,
+            this.активныеСоединенияToolStripMenuItem,
+            this.обрывыСоединенийToolStripMenuItem});
             this.сервисToolStripMenuItem.ForeColor = System.Drawing.Color.Maroon;
             this.сервисToolStripMenuItem.Name = "сервисToolStripMenuItem";
             this.сервисToolStripMenuItem.Size = new System.Drawing.Size(55, 20);
@@ -149,6 +155,22 @@ namespace ServerTSD
             this.установкаКлиентаToolStripMenuItem.Size = new System.Drawing.Size(184, 22);
             this.установкаКлиентаToolStripMenuItem.Text = "Установка клиента";
             this.установкаКлиентаToolStripMenuItem.Click += new System.EventHandler(this.установкаКлиентаToolStripMenuItem_Click);
+            // 
+            // активныеСоединенияToolStripMenuItem
+            // 
+            this.активныеСоединенияToolStripMenuItem.ForeColor = System.Drawing.Color.Maroon;
+            this.активныеСоединенияToolStripMenuItem.Name = "активныеСоединенияToolStripMenuItem";
+            this.активныеСоединенияToolStripMenuItem.Size = new System.Drawing.Size(184, 22);
+            this.активныеСоединенияToolStripMenuItem.Text = "Активные соединения";
+            this.активныеСоединенияToolStripMenuItem.Click += new System.EventHandler(this.активныеСоединенияToolStripMenuItem_Click);
+            // 
+            // обрывыСоединенийToolStripMenuItem
+            // 
+            this.обрывыСоединенийToolStripMenuItem.ForeColor = System.Drawing.Color.Maroon;
+            this.обрывыСоединенийToolStripMenuItem.Name = "обрывыСоединенийToolStripMenuItem";
+            this.обрывыСоединенийToolStripMenuItem.Size = new System.Drawing.Size(184, 22);
+            this.обрывыСоединенийToolStripMenuItem.Text = "Обрывы соединений";
+            this.обрывыСоединенийToolStripMenuItem.Click += new System.EventHandler(this.обрывыСоединенийToolStripMenuItem_Click);
             // 
             // справкаToolStripMenuItem
             // 
@@ -217,6 +239,7 @@ namespace ServerTSD
             this.Name = "Form1";
             this.Text = "Сервер ТСД 1.0";
             this.Load += new System.EventHandler(this.Form1_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form1_FormClosed);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();

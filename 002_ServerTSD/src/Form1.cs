@@ -399,6 +399,14 @@ namespace ServerTSD
 
         }
 
+        //Application.Exit, а с ним Restart (Перезапуск и перезапуск по таймеру), под Mono вызывает только
+        //FormClosing: закрываем порт здесь, иначе поток WaitingForConnecting держит старый процесс и порт
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            ExitApplication = true;
+            SocketServ.CloseSocket();
+        }
+
         #endregion
 
         public void WaitConnection()
@@ -590,7 +598,7 @@ namespace ServerTSD
         private void ViewError(string ErrorText, string StrIP, object state, SocketServ SocketServN)
         {
             string[] OutputBufferE = { "ERROR;" + ErrorText };
-            SocketServN.SendDataToClient(SocketServN.RrepareSrt(OutputBufferE), state);
+            SocketServN.SendDataToClient(SocketServN.RrepareSrtUTF(OutputBufferE), state);
             if (ErrorText != "")
             {
                 listBox1.Invoke(new myDelegate(myMethod), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " " + ErrorText });
