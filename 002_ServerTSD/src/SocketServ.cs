@@ -198,7 +198,7 @@ namespace ServerTSD
 
             try
             {
-                bytesRead = PCInfo.Socket.Receive(data, CountStroka, SocketFlags.None);// если сработало подключение - получаем информацию
+                bytesRead = CountStroka == 0 ? 0 : PCInfo.Socket.Receive(data, CountStroka, SocketFlags.None);// если сработало подключение - получаем информацию (пустое поле не читаем: Mono ждёт данных и при нулевой длине)
             }
             catch
             {
