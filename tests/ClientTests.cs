@@ -32,7 +32,7 @@ namespace TSD.Tests
         }
 
         [Fact]
-        public void AfterTheServerClosesTheConnectionSendGetDataReturnsTheReadError()
+        public async Task AfterTheServerClosesTheConnectionSendGetDataReturnsTheReadError()
         {
             var Listener = new TcpListener(IPAddress.Loopback, 0);
             Listener.Start();
@@ -53,7 +53,7 @@ namespace TSD.Tests
             string Data = "x", ErrorText = "";
             Assert.False(SocketC.SendGetData("Событие", ref Data, ref ErrorText));
             Assert.Equal("Ошибка при чтении данных!", ErrorText);
-            Closing.Wait();
+            await Closing;
             Listener.Stop();
             SocketC.CloseSocket();
         }

@@ -44,7 +44,7 @@ namespace Marshrut
             // label1
             // 
             this.label1.Location = new System.Drawing.Point(4, 9);
-            this.label1.Size = new System.Drawing.Size(70, 16);
+            this.label1.AutoSize = true;
             this.label1.Text = "Сервер";
             // 
             // textBox1
@@ -56,7 +56,7 @@ namespace Marshrut
             // label2
             // 
             this.label2.Location = new System.Drawing.Point(4, 35);
-            this.label2.Size = new System.Drawing.Size(70, 16);
+            this.label2.AutoSize = true;
             this.label2.Text = "Порт";
             // 
             // textBox2
@@ -68,7 +68,7 @@ namespace Marshrut
             // label3
             // 
             this.label3.Location = new System.Drawing.Point(4, 61);
-            this.label3.Size = new System.Drawing.Size(70, 16);
+            this.label3.AutoSize = true;
             this.label3.Text = "Событие";
             // 
             // textBox3
@@ -80,7 +80,7 @@ namespace Marshrut
             // label4
             // 
             this.label4.Location = new System.Drawing.Point(4, 87);
-            this.label4.Size = new System.Drawing.Size(70, 16);
+            this.label4.AutoSize = true;
             this.label4.Text = "Данные";
             // 
             // textBox4
