@@ -2,7 +2,6 @@ namespace Marshrut
 {
     partial class main
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label label1;
         internal System.Windows.Forms.TextBox textBox1;
         private System.Windows.Forms.Label label2;
@@ -14,15 +13,6 @@ namespace Marshrut
         internal System.Windows.Forms.Button button1;
         internal System.Windows.Forms.Button button2;
         internal System.Windows.Forms.ListBox listBox1;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 

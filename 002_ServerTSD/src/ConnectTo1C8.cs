@@ -16,14 +16,15 @@ namespace ServerTSD
             InitLine = InitLine.Trim();
             try
             {
+                string ProgID = "V8" + Form1.Version1C.ToString() + ".COMConnector";
                 Type V81COM;
                 try
                 {
-                    V81COM = Type.GetTypeFromProgID("V8" + Form1.Version1C.ToString() + ".COMConnector");//Получаем тип COM-коннектора платформы 1С
+                    V81COM = Type.GetTypeFromProgID(ProgID);//Получаем тип COM-коннектора платформы 1С
                 }
                 catch (NotImplementedException)//Без COM (Mono) берём класс с тем же полным именем из заменителя коннектора
                 {
-                    V81COM = Type.GetType("V8" + Form1.Version1C.ToString() + ".COMConnector, V8COMConnector", true);
+                    V81COM = Type.GetType(ProgID + ", V8COMConnector", true);
                 }
                 v81 = Activator.CreateInstance(V81COM);//Создаём экземпляр в COM обьекта 1С
                 object objInstance = V81COM.InvokeMember("Connect", BindingFlags.Public

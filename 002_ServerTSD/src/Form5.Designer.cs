@@ -2,17 +2,7 @@ namespace ServerTSD
 {
     partial class Form5
     {
-        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.ListView listView1;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         #region Windows Form Designer generated code
 
