@@ -36,12 +36,7 @@ namespace TSD.Tests
         {
             var Listener = new TcpListener(IPAddress.Loopback, 0);
             Listener.Start();
-            SocketC.CloseSocket();
-            SocketC.Client = null;
-            SocketC.WithoutMessages = true;
-            SocketC.IP = "127.0.0.1";
-            SocketC.Port = ((IPEndPoint)Listener.LocalEndpoint).Port.ToString();
-            SocketC.TimeOut_Read = 10000000;
+            TestServer.PointClientAt(((IPEndPoint)Listener.LocalEndpoint).Port);
             Task Closing = Task.Run(() =>
             {
                 var Accepted = Listener.AcceptSocket();

@@ -42,6 +42,12 @@ namespace TSD.Tests
             {
                 Thread.Sleep(100);
             }
+            PointClientAt(Port);
+        }
+
+        // The terminal's client, on a fresh socket, with no message boxes.
+        internal static void PointClientAt(int Port)
+        {
             SocketC.CloseSocket();
             SocketC.Client = null;
             SocketC.WithoutMessages = true;
