@@ -32,6 +32,37 @@ namespace TSD.Tests
                 Data = "c";
                 Assert.True(SocketC.SendGetData("Событие", ref Data, ref ErrorText), ErrorText);
                 Assert.Equal("c", Data);
+
+                // A request that arrives in two pieces, the second in the middle of a field
+                byte[] Request = Encoding.UTF8.GetBytes(SocketC.PrepareForSend("Событие", "d;e", null));
+                SocketC.Client.Send(Request, 22, SocketFlags.None);
+                Thread.Sleep(300);
+                SocketC.Client.Send(Request, 22, Request.Length - 22, SocketFlags.None);
+                Assert.True(SocketC.reciveExt(ref GetArr, ref ErrorText), ErrorText);
+                Assert.Equal(new[] { "d", "e" }, GetArr.Take(2));
+
+                // A count of 0 ends the connection: an error, then the server closes the socket
+                SocketC.Client.Send(Encoding.UTF8.GetBytes("4   0   "));
+                Assert.False(SocketC.GetDataFromServer(ref Data, ref ErrorText));
+                Assert.Equal("ERROR;Отключение!", ErrorText);
+                SocketC.Client.ReceiveTimeout = 10000;
+                Assert.Equal(0, SocketC.Client.Receive(new byte[100]));
+            }
+        }
+
+        [Fact]
+        public void AFailed1CCallLeavesTheConnectionTo1CFreeForTheNextTerminal()
+        {
+            using (var Server = new TestServer())
+            {
+                Server.OnServer(() => Form1.NameOfProc = "NoSuchFunction");
+                string Data = "a", ErrorText = "";
+                Assert.False(SocketC.SendGetData("Событие", ref Data, ref ErrorText));
+                TestServer.PointClientAt(Server.Port);
+                Assert.False(SocketC.SendGetData("Событие", ref Data, ref ErrorText));
+                Assert.StartsWith("ERROR;Ошибка записи данных!", ErrorText);
+                var TableWithCOM = (DataTable)typeof(Form1).GetField("TableWithCOM", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.Equal(1, Server.OnServer(() => TableWithCOM.Rows.Count));
             }
         }
 
@@ -39,7 +70,7 @@ namespace TSD.Tests
         public void OfTwoConnectionsWithOneCodeTheOlderIsDroppedAndLogged()
         {
             using (var Server = new TestServer())
-            using (var Older = new TcpClient("127.0.0.1", Server.Port))
+            using (var Older = new TcpClient("127.0.0.1", Server.Port) { ReceiveTimeout = 10000 })
             {
                 byte[] Request = Encoding.UTF8.GetBytes(SocketC.PrepareForSend("Событие", "x", null));
                 Older.GetStream().Write(Request, 0, Request.Length);
@@ -55,6 +86,7 @@ namespace TSD.Tests
                 DataRow Stays = Server.OnServer(() => Form1.ActiveConnections.Select().Single());
                 Assert.Equal("0001", Dropped["CODE"]);
                 Assert.True((DateTime)Stays["TimeStart"] >= (DateTime)Dropped["LastActiveTime"]);
+                while (Older.GetStream().Read(new byte[100], 0, 100) > 0) { } // the dropped connection is closed
             }
         }
 

@@ -72,7 +72,6 @@ namespace TSD.Tests
             Ui.Join(10000);
         }
 
-        // SocketServ reads the port as a short.
         private static int FreePort()
         {
             var Random = new Random();

@@ -12,8 +12,8 @@ namespace ServerTSD
         internal bool ConnectTo1C8_COM(string InitLine, ref object v81, ref object x, ref string TextError)
         {
             object[] ServerParameters = new object[1];
-            ServerParameters[0] = InitLine;
             InitLine = InitLine.Trim();
+            ServerParameters[0] = InitLine;
             try
             {
                 string ProgID = "V8" + Form1.Version1C.ToString() + ".COMConnector";

@@ -151,6 +151,7 @@ namespace ServerTSD
                     {
                         ViewError("Отключение!", StrIP, state, SocketServN);
                         DeleteToTableActiveConnections(GUIDSocket);
+                        SocketServN.CloseHandler(state);//Закрываем потоковый сокет
                         state = null;
                         SocketServN = null;
                         TableTask = null;
@@ -199,12 +200,15 @@ namespace ServerTSD
                                 }
 
                                 System.Threading.Monitor.Enter(V81);
-                                DataRow Row = TableWithCOM.NewRow();
-                                Row[0] = V81;
-                                Row[1] = x;
-                                Row[2] = DateTime.Now.AddMinutes(20);
+                                lock (TableWithCOM)//Таблицу соединений с 1С меняют все потоки клиентов и таймер
+                                {
+                                    DataRow Row = TableWithCOM.NewRow();
+                                    Row[0] = V81;
+                                    Row[1] = x;
+                                    Row[2] = DateTime.Now.AddMinutes(20);
 
-                                TableWithCOM.Rows.Add(Row);
+                                    TableWithCOM.Rows.Add(Row);
+                                }
                             }
 
                             string[] OutputBuffer = new string[TableTask.Rows.Count];
@@ -220,8 +224,15 @@ namespace ServerTSD
                                 OutputBuffer
                             };
 
-                            var Otvet = ConnectTo1C8.InvokeObjectMethod(V81, x, NameOfProc, Difficult);
-                            System.Threading.Monitor.Exit(V81);
+                            object Otvet;
+                            try
+                            {
+                                Otvet = ConnectTo1C8.InvokeObjectMethod(V81, x, NameOfProc, Difficult);
+                            }
+                            finally
+                            {
+                                System.Threading.Monitor.Exit(V81);//Соединение с 1С свободно и после ошибки
+                            }
                             string[] Otvet1 = (string[])Otvet;
                             bool Otvet2 ;
                            
@@ -269,6 +280,7 @@ namespace ServerTSD
                         }
                         catch(Exception Влей)  
                         {
+                            V81 = null;//Соединение уже отпущено: следующий запрос берёт его заново через FindComRow
                             TableTask.Clear();
                             ViewError("Ошибка записи данных!" + Влей.Message, StrIP, state, SocketServN);
                             continue;
@@ -312,6 +324,7 @@ namespace ServerTSD
                 {
                     TableTask.Clear();
                     ViewError("Ошибка записи данных!", StrIP, state, SocketServN);
+                    if (e is ThreadAbortException) { SocketServN.CloseHandler(state); }//Поток снят таймером: закрываем его сокет
                     continue;
                 }
             }
@@ -532,7 +545,7 @@ namespace ServerTSD
                             ss = sr.ReadLine();
                             try
                             {
-                                SocketServ.Port = Int16.Parse(GetValue(ss));
+                                SocketServ.Port = Int32.Parse(GetValue(ss));
                             }
                             catch
                             {
@@ -568,7 +581,7 @@ namespace ServerTSD
                             ss = sr.ReadLine();
                             try
                             {
-                                SocketServ.Port = Int16.Parse(GetValue(ss));
+                                SocketServ.Port = Int32.Parse(GetValue(ss));
                             }
                             catch
                             {
@@ -661,67 +674,70 @@ namespace ServerTSD
 
             bool NeedClear = false;
 
-            DataRow[] Foundrows = TableWithCOM.Select("TimeCreate< '" + DateTime.Now.ToString() + "'");
-
-            for (int i = 0; i < Foundrows.Length; i++)
+            lock (TableWithCOM) lock (ActiveConnections)//Эти таблицы меняют и потоки клиентов
             {
+                DataRow[] Foundrows = TableWithCOM.Select("TimeCreate< '" + DateTime.Now.ToString() + "'");
 
-                if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
+                for (int i = 0; i < Foundrows.Length; i++)
                 {
-                    NeedClear = true;
-                    try
+
+                    if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
                     {
-                        Foundrows[i].Delete();
-                    }
-                    catch { }
-                }
-
-            }
-
-            TableWithCodes.Clear();
-
-            foreach (DataRow ROW1 in ActiveConnections.Rows)
-            {
-                if (ProverkaCoda(ROW1[1].ToString()))
-                {
-                    DataRow Row = TableWithCodes.NewRow();
-                    Row[0] = ROW1[1].ToString();
-                    TableWithCodes.Rows.Add(Row);
-                }
-            }
-
-            foreach (DataRow ROW in TableWithCodes.Rows)
-            {
-                //Ищем подключения с данным кодом
-                Foundrows = ActiveConnections.Select("CODE = '" + ROW[0].ToString().Trim().Replace("'", "''") + "'", "TimeStart DESC");
-
-                if (Foundrows.Length > 0)
-                {
-                    for (int i = 0; i < Foundrows.Length; i++)
-                    {
-                        if (i != 0)
+                        NeedClear = true;
+                        try
                         {
-                            if (Foundrows[i][5] != null)
+                            Foundrows[i].Delete();
+                        }
+                        catch { }
+                    }
+
+                }
+
+                TableWithCodes.Clear();
+
+                foreach (DataRow ROW1 in ActiveConnections.Rows)
+                {
+                    if (ProverkaCoda(ROW1[1].ToString()))
+                    {
+                        DataRow Row = TableWithCodes.NewRow();
+                        Row[0] = ROW1[1].ToString();
+                        TableWithCodes.Rows.Add(Row);
+                    }
+                }
+
+                foreach (DataRow ROW in TableWithCodes.Rows)
+                {
+                    //Ищем подключения с данным кодом
+                    Foundrows = ActiveConnections.Select("CODE = '" + ROW[0].ToString().Trim().Replace("'", "''") + "'", "TimeStart DESC");
+
+                    if (Foundrows.Length > 0)
+                    {
+                        for (int i = 0; i < Foundrows.Length; i++)
+                        {
+                            if (i != 0)
                             {
-                                try
+                                if (Foundrows[i][5] != null)
                                 {
-                                    Thread CurrentThread = ((Thread)Foundrows[i][5]);
-                                    CurrentThread.Abort();
-                                    CurrentThread = null;
+                                    try
+                                    {
+                                        Thread CurrentThread = ((Thread)Foundrows[i][5]);
+                                        CurrentThread.Abort();
+                                        CurrentThread = null;
+                                        AddToLog((String)Foundrows[i][1], (DateTime)Foundrows[i][4]);
+                                        Foundrows[i].Delete();
+                                        NeedClear = true;
+                                    }
+                                    catch { }
+                                }
+                                else
+                                {
                                     AddToLog((String)Foundrows[i][1], (DateTime)Foundrows[i][4]);
                                     Foundrows[i].Delete();
-                                    NeedClear = true;
                                 }
-                                catch { }
-                            }
-                            else
-                            {
-                                AddToLog((String)Foundrows[i][1], (DateTime)Foundrows[i][4]);
-                                Foundrows[i].Delete();
+
                             }
 
                         }
-
                     }
                 }
             }
@@ -749,30 +765,33 @@ namespace ServerTSD
 
         private void FindComRow(ref object V81, ref object x)
         {
-            DataRow[] Foundrows = TableWithCOM.Select("COM IS NULL");
-
-            for (int i = 0; i < Foundrows.Length; i++)
+            lock (TableWithCOM)
             {
-                if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
+                DataRow[] Foundrows = TableWithCOM.Select("COM IS NULL");
+
+                for (int i = 0; i < Foundrows.Length; i++)
                 {
-                    Foundrows[i].Delete();
+                    if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
+                    {
+                        Foundrows[i].Delete();
+                    }
+
+
                 }
 
+                Foundrows = TableWithCOM.Select("COM IS NOT NULL");
 
-            }
-
-            Foundrows = TableWithCOM.Select("COM IS NOT NULL");
-
-            for (int i = 0; i < Foundrows.Length; i++)
-            {
-                if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
+                for (int i = 0; i < Foundrows.Length; i++)
                 {
-                    V81 = Foundrows[i][0];
-                    x = Foundrows[i][1];
-                    Foundrows[i][2] = DateTime.Now.AddMinutes(20);
-                    break;
-                }
+                    if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
+                    {
+                        V81 = Foundrows[i][0];
+                        x = Foundrows[i][1];
+                        Foundrows[i][2] = DateTime.Now.AddMinutes(20);
+                        break;
+                    }
 
+                }
             }
 
         }
@@ -783,24 +802,27 @@ namespace ServerTSD
 
             try
             {
-                DataRow[] Foundrows = ActiveConnections.Select("GUID = '" + GUID.Trim() + "'");
+                lock (ActiveConnections)
+                {
+                    DataRow[] Foundrows = ActiveConnections.Select("GUID = '" + GUID.Trim() + "'");
 
-                if (Foundrows.Length == 0)
-                {
-                    DataRow Row = ActiveConnections.NewRow();
-                    Row[0] = GUID;
-                    Row[1] = CODE;
-                    Row[2] = IP;
-                    Row[3] = DateTime.Now;
-                    Row[4] = DateTime.Now;
-                    Row[5] = CThread;
-                    ActiveConnections.Rows.Add(Row);
-                }
-                else
-                {
-                    for (int i = 0; i < Foundrows.Length; i++)
+                    if (Foundrows.Length == 0)
                     {
-                        Foundrows[i][4] = DateTime.Now;
+                        DataRow Row = ActiveConnections.NewRow();
+                        Row[0] = GUID;
+                        Row[1] = CODE;
+                        Row[2] = IP;
+                        Row[3] = DateTime.Now;
+                        Row[4] = DateTime.Now;
+                        Row[5] = CThread;
+                        ActiveConnections.Rows.Add(Row);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < Foundrows.Length; i++)
+                        {
+                            Foundrows[i][4] = DateTime.Now;
+                        }
                     }
                 }
             }
@@ -814,16 +836,19 @@ namespace ServerTSD
 
             try
             {
-                bool NeedClear = false;
-
-                DataRow[] Foundrows = ActiveConnections.Select("GUID ='" + GUID.Trim() + "'");
-                for (int i = 0; i < Foundrows.Length; i++)
+                lock (ActiveConnections)
                 {
-                    Thread CThread = (Thread)Foundrows[i][5];
-                    Foundrows[i].Delete();
-                    NeedClear = true;
+                    bool NeedClear = false;
+
+                    DataRow[] Foundrows = ActiveConnections.Select("GUID ='" + GUID.Trim() + "'");
+                    for (int i = 0; i < Foundrows.Length; i++)
+                    {
+                        Thread CThread = (Thread)Foundrows[i][5];
+                        Foundrows[i].Delete();
+                        NeedClear = true;
+                    }
+                    if (NeedClear == true) { System.GC.Collect(); }
                 }
-                if (NeedClear == true) { System.GC.Collect(); }
             }
             catch
             { }

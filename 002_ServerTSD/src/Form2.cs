@@ -28,16 +28,16 @@ namespace ServerTSD
         //Сохраняем настройки в том порядке, в котором их читает Form1.GetSet
         private void button1_Click(object sender, EventArgs e)
         {
-            short Value;
+            int Value;
             Form1.FBase = checkBox1.Checked;
             Form1.Server = textBox1.Text;
             Form1.Base = textBox2.Text;
             Form1.User = textBox3.Text;
             Form1.Password = textBox4.Text;
             Form1.NameOfProc = textBox5.Text;
-            Int16.TryParse(textBox6.Text, out Value);
+            Int32.TryParse(textBox6.Text, out Value);
             Form1.Version1C = Value;
-            Int16.TryParse(textBox7.Text, out Value);
+            Int32.TryParse(textBox7.Text, out Value);
             SocketServ.Port = Value;
             Form1.PathToProcessor = textBox8.Text;
 

@@ -16,9 +16,12 @@ namespace ServerTSD
         private void Form4_Load(object sender, EventArgs e)
         {
             label1.Text = "Соединений с 1С: " + CountOfCom;
-            foreach (DataRow Row in Form1.ActiveConnections.Select())
+            lock (Form1.ActiveConnections)//Таблицу меняют и потоки клиентов
             {
-                listView1.Items.Add(new ListViewItem(new string[] { Row["CODE"].ToString(), Row["IP"].ToString(), Row["TimeStart"].ToString(), Row["LastActiveTime"].ToString() }));
+                foreach (DataRow Row in Form1.ActiveConnections.Select())
+                {
+                    listView1.Items.Add(new ListViewItem(new string[] { Row["CODE"].ToString(), Row["IP"].ToString(), Row["TimeStart"].ToString(), Row["LastActiveTime"].ToString() }));
+                }
             }
         }
     }

@@ -175,7 +175,7 @@ namespace ServerTSD
             Thread.Sleep(1);
             try
             {
-                bytesRead = PCInfo.Socket.Receive(data, 4, SocketFlags.None);// если сработало подключение - получаем информацию
+                bytesRead = ReceiveAll(PCInfo.Socket, data, 4);// если сработало подключение - получаем информацию
             }
             catch
             {
@@ -198,7 +198,7 @@ namespace ServerTSD
 
             try
             {
-                bytesRead = CountStroka == 0 ? 0 : PCInfo.Socket.Receive(data, CountStroka, SocketFlags.None);// если сработало подключение - получаем информацию (пустое поле не читаем: Mono ждёт данных и при нулевой длине)
+                bytesRead = ReceiveAll(PCInfo.Socket, data, CountStroka);// если сработало подключение - получаем информацию
             }
             catch
             {
@@ -232,6 +232,19 @@ namespace ServerTSD
                 Text = Stroka.Trim();
                 return true;
             }
+        }
+
+        //TCP может отдать сообщение частями: читаем, пока не придут все Count байт или соединение не закроется
+        static int ReceiveAll(Socket Socket, byte[] data, int Count)
+        {
+            int bytesRead = 0;
+            int Got = 1;
+            while (bytesRead != Count && Got > 0)
+            {
+                Got = Socket.Receive(data, bytesRead, Count - bytesRead, SocketFlags.None);
+                bytesRead += Got;
+            }
+            return bytesRead;
         }
 
         internal bool ProverkaSocketa(object state)
