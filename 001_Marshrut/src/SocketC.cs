@@ -30,14 +30,13 @@ namespace Marshrut
         // создаем сокет
         public static bool CreateSocket()
         {
-            // Takes the first resolved address. The socket is IPv4-only, so an IPv6 first entry
-            // would fail to connect.
-            ipHost = Dns.GetHostEntry(IP);
-            ipAddr = ipHost.AddressList[0];
-            ipEndPoint = new IPEndPoint(ipAddr, Int32.Parse(Port.Trim()));
-
+            // Takes the first IPv4 address, since the socket is IPv4-only. An unresolvable host or a
+            // bad port fails like a refused connection.
             try
             {
+                ipHost = Dns.GetHostEntry(IP);
+                ipAddr = ipHost.AddressList.First(a => a.AddressFamily == AddressFamily.InterNetwork);
+                ipEndPoint = new IPEndPoint(ipAddr, Int32.Parse(Port.Trim()));
                 Client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 Client.Connect(ipEndPoint);
                 return true;
@@ -78,17 +77,17 @@ namespace Marshrut
         //закрываем сокет
         public static void CloseSocket()
         {
-            // Nulling Client is what tells SendDataToServer to reconnect. If Shutdown throws,
-            // Client stays set.
+            // Nulling Client is what tells SendDataToServer to reconnect. Shutdown throws on a socket
+            // that never connected; it is closed all the same.
             if (Client != null)
             {
                 try
                 {
                     Client.Shutdown(SocketShutdown.Both);
-                    Client.Close();
-                    Client = null;
                 }
                 catch { }
+                Client.Close();
+                Client = null;
             }
         }
 
@@ -193,8 +192,8 @@ namespace Marshrut
                 return false; 
             }
 
-            // CreateSocket only assigns Client after a socket is constructed, so the null check
-            // detects a failed connection only when construction itself failed.
+            // CreateSocket assigns Client before it connects, so the null check detects a failure
+            // only before that: a bad address or port.
             if (Client == null) 
             { 
                 CreateSocket();
@@ -220,20 +219,19 @@ namespace Marshrut
                     ErrorText = "Не удалось отправить запрос на сервер, попробуйте еще раз!";
                     // Reconnects so the next call starts on a fresh socket. The current request is
                     // still reported as failed.
-                    CreateSocket();
+                    ConnectWithSocket();
                     return false;
                 }
             }
 
             ErrorText = "Не удалось отправить запрос на сервер, попробуйте еще раз!";
-            CreateSocket();
+            ConnectWithSocket();
             return false;
         }
 
         /// <summary>
-        /// Reads one frame: a four-byte ASCII length, then that many bytes of UTF-8 text. Each
-        /// Receive is a single call and may return fewer bytes than asked for, which leaves the
-        /// rest of the frame in the stream.
+        /// Reads one frame: a four-byte ASCII length, then that many bytes of UTF-8 text, each read
+        /// whole even when it arrives in several pieces.
         /// </summary>
         internal static bool cReceive(ref string Text, ref string ErrorText)
         {
@@ -246,7 +244,7 @@ namespace Marshrut
 
             try
             {
-                recvbytes = Client.Receive(Bytes, 4, 0);
+                recvbytes = ReceiveAll(Bytes, 4);
             }
             catch
             {
@@ -275,7 +273,7 @@ namespace Marshrut
             PodStroka = "";
             try
             {
-                recvbytes = Client.Receive(Bytes, Count, 0);                
+                recvbytes = ReceiveAll(Bytes, Count);                
             }
             catch
             {
@@ -311,6 +309,22 @@ namespace Marshrut
 
             Text = PodStroka.Trim();
             return true;
+        }
+
+        /// <summary>
+        /// Receives until Count bytes have come or the connection closes: TCP may deliver a frame in
+        /// several pieces.
+        /// </summary>
+        static int ReceiveAll(byte[] Bytes, int Count)
+        {
+            int recvbytes = 0;
+            int Got = 1;
+            while (recvbytes != Count && Got > 0)
+            {
+                Got = Client.Receive(Bytes, recvbytes, Count - recvbytes, 0);
+                recvbytes += Got;
+            }
+            return recvbytes;
         }
 
         /// <summary>
@@ -451,7 +465,7 @@ namespace Marshrut
             
             try
             {
-            recvbytes = Client.Receive(Bytes, 12, 0);
+            recvbytes = ReceiveAll(Bytes, 12);
             }
             catch
             {
@@ -482,7 +496,7 @@ namespace Marshrut
 
             try
             {
-                recvbytes = Client.Receive(Bytes, Count, 0);
+                recvbytes = ReceiveAll(Bytes, Count);
             }
             catch
             {
@@ -529,6 +543,7 @@ namespace Marshrut
             }
             catch 
             {
+                 ErrorText = "Ошибка при чтении данных!";
                  return false;                    
             }
 
@@ -652,7 +667,7 @@ namespace Marshrut
             {
                 TextData = TextData.Remove(0, index);
             }
-            TextData.Trim();
+            TextData = TextData.Trim();
 
             return TextData;
         }
