@@ -109,7 +109,7 @@ namespace Marshrut
         /// item as its length padded to four characters followed by the text. Lengths here are in
         /// characters, so a non-ASCII item gets a prefix that disagrees with its UTF-8 byte count.
         /// </summary>
-        internal static string RrepareSrt()
+        internal static string PrepareStr()
         {
             string Sp="";
             string TextToSend="4   ";
@@ -127,11 +127,11 @@ namespace Marshrut
         }
 
         /// <summary>
-        /// Same frame as RrepareSrt, but each length is the UTF-8 byte count, which is what the
+        /// Same frame as PrepareStr, but each length is the UTF-8 byte count, which is what the
         /// receiver reads. For example "abc" gives "3   abc", while a two-letter Cyrillic word
         /// gives "4   " followed by those two letters, since each letter takes two bytes.
         /// </summary>
-        internal static string RrepareSrtUTF()
+        internal static string PrepareStrUTF()
         {
             string Sp = "";
             string TextToSend = "4   ";
@@ -179,7 +179,7 @@ namespace Marshrut
                 }
             }
 
-            return RrepareSrtUTF();
+            return PrepareStrUTF();
         }
 
         //отправляем данные
@@ -686,7 +686,7 @@ namespace Marshrut
             return Stroka.Trim();
         }
 
-        internal static String RrepareErrorText(String ErrorText)
+        internal static String PrepareErrorText(String ErrorText)
         {
             ErrorText = ErrorText.Replace("ERROR;","");
             ErrorText = ErrorText.Replace("ERROR,", "");

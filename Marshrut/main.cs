@@ -31,7 +31,7 @@ namespace Marshrut
             listBox1.Items.Clear();
             if (!SocketC.SendGetData(textBox3.Text, ref Data, ref ErrorText))
             {
-                MessageBox.Show(SocketC.RrepareErrorText(ErrorText), "Ошибка");
+                MessageBox.Show(SocketC.PrepareErrorText(ErrorText), "Ошибка");
                 return;
             }
             listBox1.Items.Add(Data);
@@ -47,7 +47,7 @@ namespace Marshrut
             listBox1.Items.Clear();
             if (!SocketC.SendGetData(textBox3.Text, ref Data, ref ErrorText, null, ref GetArr))
             {
-                MessageBox.Show(SocketC.RrepareErrorText(ErrorText), "Ошибка");
+                MessageBox.Show(SocketC.PrepareErrorText(ErrorText), "Ошибка");
                 return;
             }
             foreach (string Row in GetArr)

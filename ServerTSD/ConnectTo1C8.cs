@@ -9,7 +9,7 @@ namespace ServerTSD
 {
     class ConnectTo1C8
     {
-        internal bool ConnectTo1C8_COM(string InitLine, ref object v81, ref object x, ref string TextError)
+        internal bool ConnectTo1C8_COM(string InitLine, ref object v81, ref object refObject, ref string TextError)
         {
             object[] ServerParameters = new object[1];
             InitLine = InitLine.Trim();
@@ -38,7 +38,7 @@ namespace ServerTSD
                         | BindingFlags.Static
                         | BindingFlags.InvokeMethod, null, objInstance, new object[] { @"ВнешниеОбработкиМенеджер" });
 
-                x = WM.GetType().InvokeMember("Create", BindingFlags.Public
+                refObject = WM.GetType().InvokeMember("Create", BindingFlags.Public
                         | BindingFlags.Static
                         | BindingFlags.InvokeMethod, null, WM, Path);
 

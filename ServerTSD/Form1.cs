@@ -118,7 +118,7 @@ namespace ServerTSD
             Application.Exit();
 
         }
-        internal delegate void myDelegate(string aString);
+        internal delegate void MessageDelegate(string aString);
         internal static bool ExitApplication = false;
 
         internal void GetMessages(object state)
@@ -127,11 +127,11 @@ namespace ServerTSD
 
             string stext = "";
             object V81 = null;
-            object x = null; ;
+            object refObject = null;
 
           
             var SocketServer = (SocketServ.ConnectionInfo)state;
-            listBox1.Invoke(new myDelegate(myMethod1), new object[] { System.DateTime.Now.ToLongTimeString() + " : IP:" + SocketServN.GetIP(SocketServer) + " Подключение" });
+            listBox1.Invoke(new MessageDelegate(AddConnectionMessage), new object[] { System.DateTime.Now.ToLongTimeString() + " : IP:" + SocketServN.GetIP(SocketServer) + " Подключение" });
             string StrIP = SocketServN.GetIP(state);
 
             string GUIDSocket = System.Guid.NewGuid().ToString();
@@ -174,7 +174,7 @@ namespace ServerTSD
                             ConnectTo1C8 ConnectTo1C8 = new ConnectTo1C8();
                             string Code = TableTask.Rows[0][0].ToString();
 
-                            FindComRow(ref V81, ref x);
+                            FindComRow(ref V81, ref refObject);
 
                             if (V81 == null)
                             {
@@ -192,7 +192,7 @@ namespace ServerTSD
                                 }
                                 string ErrorText = "";
 
-                                if (!ConnectTo1C8.ConnectTo1C8_COM(ArgConnect, ref V81, ref x, ref ErrorText))
+                                if (!ConnectTo1C8.ConnectTo1C8_COM(ArgConnect, ref V81, ref refObject, ref ErrorText))
                                 {
                                     TableTask.Clear();
                                     ViewError(ErrorText, StrIP + "Код: " + Code, state, SocketServN);
@@ -204,7 +204,7 @@ namespace ServerTSD
                                 {
                                     DataRow Row = TableWithCOM.NewRow();
                                     Row[0] = V81;
-                                    Row[1] = x;
+                                    Row[1] = refObject;
                                     Row[2] = DateTime.Now.AddMinutes(20);
 
                                     TableWithCOM.Rows.Add(Row);
@@ -220,57 +220,57 @@ namespace ServerTSD
                                 if (u == 1) { StrCode = Row[0].ToString(); }
                                 u++;
                             }
-                            object[] Difficult = {
+                            object[] Parameters = {
                                 OutputBuffer
                             };
 
                             object Otvet;
                             try
                             {
-                                Otvet = ConnectTo1C8.InvokeObjectMethod(V81, x, NameOfProc, Difficult);
+                                Otvet = ConnectTo1C8.InvokeObjectMethod(V81, refObject, NameOfProc, Parameters);
                             }
                             finally
                             {
                                 System.Threading.Monitor.Exit(V81);//Соединение с 1С свободно и после ошибки
                             }
-                            string[] Otvet1 = (string[])Otvet;
-                            bool Otvet2 ;
+                            string[] OtvetArr = (string[])Otvet;
+                            bool Success ;
                            
-                            if (Otvet1[0].IndexOf("ERROR") == -1)
+                            if (OtvetArr[0].IndexOf("ERROR") == -1)
                             {
-                                Otvet2 = true;
+                                Success = true;
                             }
                             else
                             {
-                                Otvet2 = false;
+                                Success = false;
                             }
                              
                             
-                            if (Otvet2)
+                            if (Success)
                             {
                                 ConnectTo1C8 = null;
-                                x = null;
+                                refObject = null;
                                 V81 = null;
                                 Otvet = null;
                                 TableTask.Clear();
 
-                                ViewSuccess(Otvet1, state, ": IP:" + StrIP + " Код: " + Code + " " + StrCode,SocketServN);
+                                ViewSuccess(OtvetArr, state, ": IP:" + StrIP + " Код: " + Code + " " + StrCode,SocketServN);
 
                                 OutputBuffer = null;
-                                Otvet1 = null;
+                                OtvetArr = null;
                                 WriteToTableActiveConnections(GUIDSocket, StrIP, Code, System.Threading.Thread.CurrentThread);
                             }
                             else
                             {
                                 ConnectTo1C8 = null;
-                                x = null;
+                                refObject = null;
                                 V81 = null;
                                 Otvet = null;
                                 TableTask.Clear();
 
-                                ViewError(Otvet1[0], StrIP + " Код: " + Code, state,SocketServN);
+                                ViewError(OtvetArr[0], StrIP + " Код: " + Code, state,SocketServN);
                                 OutputBuffer = null;
-                                Otvet1 = null;
+                                OtvetArr = null;
 
                                 WriteToTableActiveConnections(GUIDSocket, StrIP, Code, System.Threading.Thread.CurrentThread);
 
@@ -278,11 +278,11 @@ namespace ServerTSD
                             }
 
                         }
-                        catch(Exception Влей)  
+                        catch(Exception ex)  
                         {
                             V81 = null;//Соединение уже отпущено: следующий запрос берёт его заново через FindComRow
                             TableTask.Clear();
-                            ViewError("Ошибка записи данных!" + Влей.Message, StrIP, state, SocketServN);
+                            ViewError("Ошибка записи данных!" + ex.Message, StrIP, state, SocketServN);
                             continue;
                         }
 
@@ -292,10 +292,10 @@ namespace ServerTSD
                     {
                         ViewError(stext, StrIP, state, SocketServN);
 
-                        x = null;
+                        refObject = null;
                         V81 = null;
 
-                        listBox1.Invoke(new myDelegate(myMethod1), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " Отключение" });
+                        listBox1.Invoke(new MessageDelegate(AddConnectionMessage), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " Отключение" });
                         SocketServN.CloseHandler(state);
                         state = null;
                         SocketServN = null;
@@ -306,10 +306,10 @@ namespace ServerTSD
 
                     if (!SocketServN.ProverkaSocketa(state))
                     {
-                        x = null;
+                        refObject = null;
                         V81 = null;
 
-                        listBox1.Invoke(new myDelegate(myMethod1), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " Отключение" });
+                        listBox1.Invoke(new MessageDelegate(AddConnectionMessage), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " Отключение" });
 
                         SocketServN.CloseHandler(state);//Закрываем потоковый сокет
                         state = null;
@@ -331,13 +331,13 @@ namespace ServerTSD
 
         }
 
-        internal void myMethod(string Message)
+        internal void AddMessage(string Message)
         {
             listBox1.Items.Add(Message);
             listBox1.TopIndex = listBox1.Items.Count - 1;
         }
 
-        private void myMethod1(string Message)
+        private void AddConnectionMessage(string Message)
         {
             listBox1.Items.Add(Message);
             listBox1.TopIndex = listBox1.Items.Count - 1;
@@ -611,18 +611,18 @@ namespace ServerTSD
         private void ViewError(string ErrorText, string StrIP, object state, SocketServ SocketServN)
         {
             string[] OutputBufferE = { "ERROR;" + ErrorText };
-            SocketServN.SendDataToClient(SocketServN.RrepareSrtUTF(OutputBufferE), state);
+            SocketServN.SendDataToClient(SocketServN.PrepareStrUTF(OutputBufferE), state);
             if (ErrorText != "")
             {
-                listBox1.Invoke(new myDelegate(myMethod), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " " + ErrorText });
+                listBox1.Invoke(new MessageDelegate(AddMessage), new object[] { System.DateTime.Now.ToLongTimeString() + ": IP:" + StrIP + " " + ErrorText });
                 
             }
         }
 
         private void ViewSuccess(string[] arg, object state, string SMessage, SocketServ SocketServN)
         {
-            SocketServN.SendDataToClient(SocketServN.RrepareSrtUTF(arg), state);
-            listBox1.Invoke(new myDelegate(myMethod), new object[] { System.DateTime.Now.ToLongTimeString() + " " + SMessage });
+            SocketServN.SendDataToClient(SocketServN.PrepareStrUTF(arg), state);
+            listBox1.Invoke(new MessageDelegate(AddMessage), new object[] { System.DateTime.Now.ToLongTimeString() + " " + SMessage });
             
         }
 
@@ -763,7 +763,7 @@ namespace ServerTSD
 
         }
 
-        private void FindComRow(ref object V81, ref object x)
+        private void FindComRow(ref object V81, ref object refObject)
         {
             lock (TableWithCOM)
             {
@@ -786,7 +786,7 @@ namespace ServerTSD
                     if (System.Threading.Monitor.TryEnter(Foundrows[i][0]))
                     {
                         V81 = Foundrows[i][0];
-                        x = Foundrows[i][1];
+                        refObject = Foundrows[i][1];
                         Foundrows[i][2] = DateTime.Now.AddMinutes(20);
                         break;
                     }

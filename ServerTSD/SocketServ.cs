@@ -153,12 +153,12 @@ namespace ServerTSD
         internal string GetPodstroka(string Stroka)
         {
             //по заданной позиции обрезает ненужную строку
-            int Step;
-            Step = Stroka.IndexOf(";", 0, Stroka.Length);
-            if ((Step == 0) | (Step == -1)) { }
+            int pos;
+            pos = Stroka.IndexOf(";", 0, Stroka.Length);
+            if ((pos == 0) | (pos == -1)) { }
             else
             {
-                Stroka = Stroka.Remove(0, Step);
+                Stroka = Stroka.Remove(0, pos);
             }
             return Stroka.Trim();
 
@@ -273,9 +273,9 @@ namespace ServerTSD
         }
         static string GetSpaces(int CountS)
         {
-            string V = CountS.ToString();
+            string CountText = CountS.ToString();
             string Stroka = "";
-            CountS = 4 - V.Length;
+            CountS = 4 - CountText.Length;
             for (int I = 0; I < CountS; I++)
             {
                 Stroka = Stroka + " ";
@@ -283,7 +283,7 @@ namespace ServerTSD
             return Stroka;
         }
 
-        internal string RrepareSrt(string[] Arr)
+        internal string PrepareStr(string[] Arr)
         {
             string Spases = "";
             string Stroka = "4   ";
@@ -296,7 +296,7 @@ namespace ServerTSD
             }
             return Stroka;
         }
-        internal string RrepareSrtUTF(string[] Arr)
+        internal string PrepareStrUTF(string[] Arr)
         {
             string Spases = "";
             string Stroka = "4   ";

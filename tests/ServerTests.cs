@@ -27,7 +27,7 @@ namespace TSD.Tests
 
                 Data = "";
                 Assert.False(SocketC.SendGetData("Событие", ref Data, ref ErrorText));
-                Assert.Equal("Нет данных для обработки", SocketC.RrepareErrorText(ErrorText));
+                Assert.Equal("Нет данных для обработки", SocketC.PrepareErrorText(ErrorText));
 
                 Data = "c";
                 Assert.True(SocketC.SendGetData("Событие", ref Data, ref ErrorText), ErrorText);
