@@ -90,7 +90,7 @@ namespace ServerTSD
             }
 
             button1.Enabled = false;
-            listBox1.Items.Add(Convert.ToString(DateTime.Now.ToLongTimeString()) + ": Запуск");
+            listBox1.Items.Add(DateTime.Now.ToLongTimeString() + ": Запуск");
             WaitingForConnecting.Start();
             timer1.Enabled = true;
             Form1.StartTime = DateTime.Now;
@@ -362,7 +362,7 @@ namespace ServerTSD
                 return false;
             }
 
-            if (Convert.ToString(Buffer) != "0")
+            if (Buffer != "0")
             {
 
                 int MessBuf;
@@ -654,7 +654,7 @@ namespace ServerTSD
             }
 
             button1.Enabled = false;
-            listBox1.Items.Add(Convert.ToString(DateTime.Now.ToLongTimeString()) + ": Запуск");
+            listBox1.Items.Add(DateTime.Now.ToLongTimeString() + ": Запуск");
             WaitingForConnecting.Start();
             timer1.Enabled = true;
             Form1.StartTime = DateTime.Now;
@@ -843,7 +843,6 @@ namespace ServerTSD
                     DataRow[] Foundrows = ActiveConnections.Select("GUID ='" + GUID.Trim() + "'");
                     for (int i = 0; i < Foundrows.Length; i++)
                     {
-                        Thread CThread = (Thread)Foundrows[i][5];
                         Foundrows[i].Delete();
                         NeedClear = true;
                     }

@@ -72,7 +72,7 @@ namespace ServerTSD
         {
             Form1 F1 = new Form1();
             ipAddr = IPAddress.Any;
-            ipEndPoint = new IPEndPoint(ipAddr, int.Parse("2010"));
+            ipEndPoint = new IPEndPoint(ipAddr, 2010);
             //создали socket для получения информации
             try
             {
@@ -80,7 +80,7 @@ namespace ServerTSD
             }
             catch (SocketException exe)
             {
-                if (exe.ErrorCode == 10061)
+                if (exe.SocketErrorCode == SocketError.ConnectionRefused)
                 {
                     MessageBox.Show("Порт подключения закрыт!");
                     Application.Exit();
@@ -115,7 +115,7 @@ namespace ServerTSD
         public bool CreateSocketNew()
         {
             ipAddr = IPAddress.Any;
-            ipEndPoint = new IPEndPoint(ipAddr, int.Parse(Port.ToString()));
+            ipEndPoint = new IPEndPoint(ipAddr, Port);
             //создали socket для получения информации
             try
             {
@@ -123,7 +123,7 @@ namespace ServerTSD
             }
             catch (SocketException exe)
             {
-                if (exe.ErrorCode == 10061)
+                if (exe.SocketErrorCode == SocketError.ConnectionRefused)
                 {
                     MessageBox.Show("Порт подключения закрыт!");
                     Application.Exit();
